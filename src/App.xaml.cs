@@ -139,7 +139,7 @@ namespace NorriTro
                 {    // 正規シグナル（終了ではない）
                     // This assumes MainWindow.window was assigned before any other copy sends a
                     // signal.
-                    MainWindow mainWindow = MainWindow.window;
+                    MainWindow mainWindow = NorriTro.MainWindow.window;
                     if (mainWindow.Dispatcher.CheckAccess())
                     {
                         mainWindow.showWindow();

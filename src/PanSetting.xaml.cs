@@ -16,6 +16,18 @@ namespace NorriTro
         public int type { get; private set; }
 
         /// <summary>
+        /// The modes as comboBox1 indices: 0 Tap, 1 Pan, 2 Pan with left/right swipes, 3 Pan with
+        /// up/down swipes, 4 all four swipes.
+        /// </summary>
+        public static class PanType
+        {
+            public const int PAN = 1;
+            public const int SWIPE_KEY = 2;
+            public const int SWIPE_WHEEL = 3;
+            public const int EDGE_SCROLL = 4;
+        }
+
+        /// <summary>
         /// pan的名字
         /// </summary>
         public string PanTitle

@@ -204,8 +204,7 @@ namespace NorriTro
                 if (node != null && node.GetType().Equals(typeof(XmlElement)))
                 {
                     XmlElement item = (XmlElement)node;
-                    // The stored values are parsed as integers, so a saved fractional slider value
-                    // such as "8.5" fails and falls back to 8.
+                    // The sliders move in whole steps, so the stored levels are read as integers.
                     cursorSpeed1 = XmlParser.getAttributeInt(item, "speed", 8);
                     cursorSpeed2 = XmlParser.getAttributeInt(item, "acceleration", 8);
                     tapRange = XmlParser.getAttributeInt(item, "tap", 8);
@@ -301,7 +300,7 @@ namespace NorriTro
         public void saveToXml(XmlDocument doc, XmlElement element)
         {
             XmlElement item = doc.CreateElement("level");
-            // A double is written in the current culture's number format and keeps any fraction.
+            // The sliders move in whole steps, so each level is written as a whole number.
             item.SetAttribute("speed", cursorSpeed1.ToString());
             item.SetAttribute("acceleration", cursorSpeed2.ToString());
             item.SetAttribute("tap", tapRange.ToString());

@@ -1,4 +1,5 @@
 using System;
+using EventType = NorriTro.NorriTroEvent;
 
 namespace NorriTro
 {
@@ -60,7 +61,7 @@ namespace NorriTro
         public int numFinger;
         public int direction;
 
-        public NorriTroEventSwipe(byte[] data, int offset) : base(EventType.Pinch)
+        public NorriTroEventSwipe(byte[] data, int offset) : base(EventType.Swipe)
         {
             // Read without the SByte cast, so unlike Pan and DownUp the value stays in 0 to 255.
             numFinger = data[offset + 0];       //ジェスチャーで使った指の数
