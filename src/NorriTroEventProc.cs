@@ -54,7 +54,6 @@ namespace NorriTro
         public static void procNorritroButton(NorriTroEvent e)
         {
             vk[] buttons = { vk.VK_LBUTTON, vk.VK_RBUTTON, vk.VK_MBUTTON };
-            if (e.type < 0 || e.type > NorriTroEvent.MButtonDown) return;
             if ((e.type & 1) != 0) {
                 keyDown(buttons[e.type / 2]);
             } else {
