@@ -357,7 +357,9 @@ namespace NorriTro {
 		}
 
 		public void updateTrayIconMsg(String addstr) {
-			notifyIcon.Text = "TapMouse receiver:" + addstr;
+			// NotifyIcon refuses a text longer than 63 characters, as a long phone name would make it.
+			String text = "TapMouse receiver:" + addstr;
+			notifyIcon.Text = (text.Length > 63) ? text.Substring(0, 63) : text;
 		}
 
 		private bool delayReq;
@@ -595,8 +597,8 @@ namespace NorriTro {
 
 		private void connectToDevice(IPAddress ipaddr) {
 			if (comm.connectDevice(ipaddr)) {
-				Thread thread = new Thread(new ThreadStart(this.connectCheck));
-				thread.Start();
+				Thread thread = new Thread(new ParameterizedThreadStart(this.connectCheck));
+				thread.Start(ipaddr);
 			}
 		}
 
@@ -609,16 +611,12 @@ namespace NorriTro {
 		/// If the device still has not answered after one second, the attempt is dropped and the
 		/// status label goes back to "open".
 		/// </summary>
-		private void connectCheck() {
+		private void connectCheck(object ipaddr) {
 			Thread.Sleep(1000);
 			if (comm.getCurrentStatus() == NorriTroStatus.InquireDevice) {
-				// Auto-connect calls connectToDevice without setting target, so this timeout then
-				// uses the last user-selected device or does nothing.
-				if (target != null) {
-					comm.disconnectDevice(target.ipAddress);
-					Dispatcher d = Dispatcher;
-					d.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new labelUpdateDelegate(this.labelupdate));
-				}
+				comm.disconnectDevice((IPAddress)ipaddr);
+				Dispatcher d = Dispatcher;
+				d.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new labelUpdateDelegate(this.labelupdate));
 			}
 		}
 

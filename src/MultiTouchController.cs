@@ -6,7 +6,8 @@ namespace NMultiTouchController
 {
     /// <summary>
     /// Two touch contacts around the pointer through Windows 8 touch injection. Their distance
-    /// follows a pinch's scale and their angle a rotation; on older Windows nothing is sent.
+    /// follows a pinch's scale, their angle a rotation and their place a pan; on older Windows
+    /// nothing is sent.
     /// </summary>
     public class MultiTouchController
     {
@@ -68,10 +69,11 @@ namespace NMultiTouchController
         private static POINT center;
         private static double scale = 1;
         private static double angle = 0;
+        private static double offsetX = 0, offsetY = 0;
         private static POINTER_TOUCH_INFO[] contacts = new POINTER_TOUCH_INFO[2];
 
         /// <summary>
-        /// Puts both contacts down around the pointer, at scale 1 and angle 0.
+        /// Puts both contacts down around the pointer, at scale 1 and angle 0, not moved.
         /// </summary>
         public static void begin()
         {
@@ -86,6 +88,7 @@ namespace NMultiTouchController
             }
             scale = 1;
             angle = 0;
+            offsetX = offsetY = 0;
             active = inject(POINTER_FLAG_DOWN | POINTER_FLAG_INRANGE | POINTER_FLAG_INCONTACT);
         }
 
@@ -110,6 +113,17 @@ namespace NMultiTouchController
         }
 
         /// <summary>
+        /// Moves both contacts together by x and y pixels.
+        /// </summary>
+        public static void moveBy(double x, double y)
+        {
+            begin();
+            offsetX += x;
+            offsetY += y;
+            inject(POINTER_FLAG_UPDATE | POINTER_FLAG_INRANGE | POINTER_FLAG_INCONTACT);
+        }
+
+        /// <summary>
         /// Lifts both contacts.
         /// </summary>
         public static void end()
@@ -128,8 +142,8 @@ namespace NMultiTouchController
                 contacts[i].pointerInfo.pointerType = PT_TOUCH;
                 contacts[i].pointerInfo.pointerId = (uint)i;
                 contacts[i].pointerInfo.pointerFlags = flags;
-                contacts[i].pointerInfo.ptPixelLocation.x = center.x + (int)Math.Round(radius * Math.Cos(a));
-                contacts[i].pointerInfo.ptPixelLocation.y = center.y + (int)Math.Round(radius * Math.Sin(a));
+                contacts[i].pointerInfo.ptPixelLocation.x = center.x + (int)Math.Round(offsetX + radius * Math.Cos(a));
+                contacts[i].pointerInfo.ptPixelLocation.y = center.y + (int)Math.Round(offsetY + radius * Math.Sin(a));
             }
             return InjectTouchInput((uint)contacts.Length, contacts);
         }

@@ -360,7 +360,10 @@ namespace NorriTro
 				}
 			}
 
-			udpSock.Close();
+			// ポートの変更に失敗したときはソケットがない
+			if (udpSock != null) {
+				udpSock.Close();
+			}
 			clearListItem();
 			udpSock = null;
 		}
@@ -845,7 +848,7 @@ namespace NorriTro
 				headLen += nameSize;
 			}
 			// キーワード長選定
-			pktKeywordSize = (pktKeywordSize > 16) ? 16 : pktKeywordSize;
+			pktKeywordSize = (keywordLength > 16) ? 16 : keywordLength;
 			headLen += pktKeywordSize;
 			// インスタンス生成
 			byte[] cmd = new byte[headLen];
@@ -883,7 +886,7 @@ namespace NorriTro
 				headLen += nameSize;
 			}
 			// キーワード長選定
-			pktKeywordSize = (pktKeywordSize > 16) ? 16 : pktKeywordSize;
+			pktKeywordSize = (keywordLength > 16) ? 16 : keywordLength;
 			headLen += pktKeywordSize;
 			// インスタンス生成
 			byte[] cmd = new byte[headLen];

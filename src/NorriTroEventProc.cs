@@ -96,7 +96,7 @@ namespace NorriTro
 
         /// <summary>
         /// numFinger is negative on the last event of a pan; a mode with swipes on one axis moves
-        /// along the other alone.
+        /// along the other alone. Touch drags the two contacts by the translation.
         /// </summary>
         public static void procNorritroPan(NorriTroEventPan e)
         {
@@ -106,7 +106,12 @@ namespace NorriTro
                 double x = (info.type != PanSetting.PanType.SWIPE_KEY) ? e.translationX : 0;
                 double y = (info.type != PanSetting.PanType.SWIPE_WHEEL) ? e.translationY : 0;
                 double speed = Math.Sqrt(e.velocityX * e.velocityX + e.velocityY * e.velocityY);
-                move(pan, info.getMoveInfo(), x, y, speed, setting, setting.panRange, setting.bPanReverse);
+                MoveInfo moveInfo = info.getMoveInfo();
+                move(pan, moveInfo, x, y, speed, setting, setting.panRange, setting.bPanReverse);
+                if (isTouch(pan, moveInfo)) {
+                    hold(pan, moveInfo);
+                    MultiTouchController.moveBy(x, y);
+                }
             }
             if (e.numFinger < 0) {
                 finish(pan);
@@ -127,6 +132,7 @@ namespace NorriTro
             pinch.last = e.scale;
             move(pinch, info, 0, -amount, Math.Abs(e.velocity) * 100, setting, setting.pinchRange, setting.bPinchReverse);
             if (isTouch(pinch, info)) {
+                hold(pinch, info);
                 MultiTouchController.setScale(e.scale);
             }
             if (e.state >= 3) {
@@ -148,6 +154,7 @@ namespace NorriTro
             rotation.last = e.rotation;
             move(rotation, info, amount, 0, Math.Abs(e.velocity) * 100, setting, setting.rotationRange, setting.bRotateReverse);
             if (isTouch(rotation, info)) {
+                hold(rotation, info);
                 MultiTouchController.setAngle(e.rotation);
             }
             if (e.state >= 3) {
@@ -256,44 +263,64 @@ namespace NorriTro
         }
 
         /// <summary>
-        /// x and y are the gesture's amount in points, right and down positive.
+        /// x and y are the gesture's amount in points, right and down positive. Touch is left to
+        /// the caller.
         /// </summary>
         private static void move(Gesture g, MoveInfo info, double x, double y, double speed, SettingValue setting, double range, bool reverse)
         {
             if (info == null || info.type <= (int)MoveSetting.InputType.NONE) return;
-            if (g.heldKey == vk.VK_None && info.key > 0 && info.key < MoveSetting.holdKeys.Length) {
-                g.heldKey = MoveSetting.holdKeys[info.key];
-                keyDown(g.heldKey);
-            }
             if (reverse) {
                 x = -x;
                 y = -y;
             }
-            switch ((MoveSetting.InputType)info.type) {
+            // points to pixels, or to notches and arrows for each 20 points; the scroll sends
+            // each 1/120 of a notch at once
+            MoveSetting.InputType type = (MoveSetting.InputType)info.type;
+            double factor = range / 8, unit = 20;
+            switch (type) {
             case MoveSetting.InputType.POINTER:
-                double factor = setting.cursorSpeed1 / 8 * (1 + speed * setting.cursorSpeed2 / 8000);
-                g.x += x * factor;
-                g.y += y * factor;
-                MouseController.move(take(ref g.x, 1), take(ref g.y, 1));
+                factor = setting.cursorSpeed1 / 8 * (1 + speed * setting.cursorSpeed2 / 8000);
+                unit = 1;
+                break;
+            case MoveSetting.InputType.SCROLL:
+                unit = 20.0 / 120;
+                break;
+            case MoveSetting.InputType.TOUCH:
+                return;
+            }
+            g.x += x * factor;
+            g.y += y * factor;
+            int dx = take(ref g.x, unit), dy = take(ref g.y, unit);
+            if (dx == 0 && dy == 0) return;
+            hold(g, info);
+            switch (type) {
+            case MoveSetting.InputType.POINTER:
+                MouseController.move(dx, dy);
                 break;
             case MoveSetting.InputType.WHEEL:
             case MoveSetting.InputType.SCROLL:
-                // A notch for each 20 points; the wheel sends whole notches of 120, the scroll
-                // each 1/120 of a notch at once. The content follows the finger: a finger moving
-                // down turns the wheel up, one moving right tilts it left.
-                double unit = (info.type == (int)MoveSetting.InputType.WHEEL) ? 20 : 20.0 / 120;
-                int delta = (info.type == (int)MoveSetting.InputType.WHEEL) ? 120 : 1;
-                g.x += x * range / 8;
-                g.y += y * range / 8;
-                MouseController.hWheel(-take(ref g.x, unit) * delta);
-                MouseController.wheel(take(ref g.y, unit) * delta);
+                // The content follows the finger: a finger moving down turns the wheel up, one
+                // moving right tilts it left.
+                int delta = (type == MoveSetting.InputType.WHEEL) ? 120 : 1;
+                MouseController.hWheel(-dx * delta);
+                MouseController.wheel(dy * delta);
                 break;
             case MoveSetting.InputType.ARROW_KEY:
-                g.x += x * range / 8;
-                g.y += y * range / 8;
-                pressArrow(take(ref g.x, 20), vk.VK_LEFT, vk.VK_RIGHT);
-                pressArrow(take(ref g.y, 20), vk.VK_UP, vk.VK_DOWN);
+                pressArrow(dx, vk.VK_LEFT, vk.VK_RIGHT);
+                pressArrow(dy, vk.VK_UP, vk.VK_DOWN);
                 break;
+            }
+        }
+
+        /// <summary>
+        /// The held key down right before the gesture's first input, so a gesture that sends
+        /// nothing presses no key.
+        /// </summary>
+        private static void hold(Gesture g, MoveInfo info)
+        {
+            if (g.heldKey == vk.VK_None && info.key > 0 && info.key < MoveSetting.holdKeys.Length) {
+                g.heldKey = MoveSetting.holdKeys[info.key];
+                keyDown(g.heldKey);
             }
         }
 

@@ -135,8 +135,10 @@ namespace NorriTro
             identityIndex++;
 
             // Raises radioButton1_Checked, which may append customItem to comboBox1 and sets
-            // selectedItem.
+            // selectedItem. It selects the preset that matches customItem ("None"), so a new
+            // setting then goes back to the first entry, Standard.
             radioButton1.IsChecked = true;
+            comboBox1.SelectedIndex = 0;
             comboBox1.Visibility = radioButton1.IsChecked.Value ? Visibility.Visible : Visibility.Collapsed;
             stackPanel2.Visibility = radioButton1.IsChecked.Value ? Visibility.Collapsed : Visibility.Visible;
 

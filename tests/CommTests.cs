@@ -34,8 +34,9 @@ public class CommTests
         Recorder recorder = new Recorder();
         NorriTroComm comm = open(recorder, 9811);
         using (Phone phone = new Phone(9811)) {
+            // the answer carries the receiver's keyword, masked with its first CRC
             phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
-            Assert.Equal(new byte[] { 0x81, 0x00, 2, (byte)'p', (byte)'c', 0 }, phone.receive());
+            Assert.Equal(Phone.devInfo(0x81, 0x00, "pc", "kw", Phone.crc8("kw")), phone.receive());
             Assert.Equal("devInfo phone 2 127.0.0.2 False True", recorder.next());
 
             phone.send(Phone.devInfo(0x80, 0x01, "phone", "kx", keywordMask));
@@ -162,6 +163,26 @@ public class CommTests
             phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
             Assert.Null(phone.receive());
         }
+    }
+
+    [Fact]
+    public void reopenToAPortThatCannotBeBoundAlertsAndClosesTheNetwork()
+    {
+        Recorder recorder = new Recorder();
+        NorriTroComm comm = open(recorder, 9817);
+        Assert.True(comm.openNetwork("pc", "kw", 70000));
+        Assert.Equal("clearItems", recorder.next());
+        Assert.Equal("alert", recorder.next());
+        Assert.Equal(NorriTro.Properties.Resources.strErrRep2, comm.getErrorString());
+        // the receive thread ends without a fault, the network closed, and it opens again
+        Assert.Equal("clearItems", recorder.next());
+        Assert.Equal(NorriTroStatus.CloseNetwork, comm.getCurrentStatus());
+        Assert.True(comm.openNetwork("pc", "kw", 9817), comm.getErrorString());
+        using (Phone phone = new Phone(9817)) {
+            phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
+            Assert.NotNull(phone.receive());
+        }
+        comm.closeNetwork();
     }
 
     [Fact]
