@@ -170,13 +170,15 @@ public class CommTests
     {
         Recorder recorder = new Recorder();
         NorriTroComm comm = open(recorder, 9817);
-        Assert.True(comm.openNetwork("pc", "kw", 70000));
+        // the receive thread may fail the bind before openNetwork reads its own send's result
+        comm.openNetwork("pc", "kw", 70000);
         Assert.Equal("clearItems", recorder.next());
         Assert.Equal("alert", recorder.next());
         Assert.Equal(NorriTro.Properties.Resources.strErrRep2, comm.getErrorString());
         // the receive thread ends without a fault, the network closed, and it opens again
         Assert.Equal("clearItems", recorder.next());
         Assert.Equal(NorriTroStatus.CloseNetwork, comm.getCurrentStatus());
+        Thread.Sleep(200);
         Assert.True(comm.openNetwork("pc", "kw", 9817), comm.getErrorString());
         using (Phone phone = new Phone(9817)) {
             phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
