@@ -121,8 +121,11 @@ namespace NorriTro {
 					// shortcut file can be loaded before GetPath reads its target.
 					System.Guid iid = Marshal.GenerateGuidForType( typeof(System.Runtime.InteropServices.ComTypes.IPersistFile));
 
-					Marshal.QueryInterface( Marshal.GetIUnknownForObject( link ), ref iid, out ptrFile );
+					IntPtr ptrLink = Marshal.GetIUnknownForObject( link );
+					Marshal.QueryInterface( ptrLink, ref iid, out ptrFile );
                     IPersistFile ddt = (IPersistFile)Marshal.GetObjectForIUnknown(ptrFile);
+					Marshal.Release( ptrFile );
+					Marshal.Release( ptrLink );
 					ddt.Load( path, 0 );
 
 					// 260 characters is both the capacity and the length passed to GetPath; a

@@ -137,9 +137,9 @@ namespace NorriTro
                 // Checked again after waking, because App_Exit uses the same Set to end the loop.
                 if (bThLoop)
                 {    // 正規シグナル（終了ではない）
-                    // This assumes MainWindow.window was assigned before any other copy sends a
-                    // signal.
+                    // A signal that comes before MainWindow.window is assigned is dropped.
                     MainWindow mainWindow = NorriTro.MainWindow.window;
+                    if (mainWindow == null) continue;
                     if (mainWindow.Dispatcher.CheckAccess())
                     {
                         mainWindow.showWindow();

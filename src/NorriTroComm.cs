@@ -144,6 +144,10 @@ namespace NorriTro
 				}
 			}
 
+			// 閉じたスレッドが終了中ならその終了を待つ
+			while (udpSock != null && status == NorriTroStatus.CloseNetwork) {
+				Thread.Sleep(10);
+			}
 			if (udpSock != null) {
 				// 既にスレッドが動作している場合
 				// ターゲットデバイスとの通信を切断
@@ -297,7 +301,14 @@ namespace NorriTro
 			while (cont) {
 				endp.Address = IPAddress.Any;
 				// 受信確認
-				byte[] data = udpSock.Receive(ref endp);
+				byte[] data;
+				try {
+					data = udpSock.Receive(ref endp);
+				} catch (SocketException e) {
+					// 消えた送信先からの到達不能通知(WSAECONNRESET)では受信を続ける
+					if (e.SocketErrorCode == SocketError.ConnectionReset) continue;
+					throw;
+				}
 				int size = data.Length;
 				if (size < 1) continue;
 				// 受信コマンド別の処理
@@ -307,6 +318,7 @@ namespace NorriTro
 					cont = false;
 					break;
 				case _cmdPort:	// ポートの変更
+					if (!endp.Address.Equals(IPAddress.Loopback)) continue;
 					udpSock.Close();
 					clearListItem();
 					udpSock = null;

@@ -149,11 +149,13 @@ namespace NorriTro
                 i++;
             }
             customItem.copyFrom(item);
-            comboBox1.Items.Add(customItem);
+            if (!comboBox1.Items.Contains(customItem)) comboBox1.Items.Add(customItem);
             comboBox1.SelectedIndex = comboBox1.Items.Count - 1;
             // Raises radioButton2_Checked, which copies the selected entry (customItem itself) and
-            // fills the key box and check boxes from it.
+            // fills the key box and check boxes from it. Checked is not raised when radioButton2 is
+            // already checked, so the handler is called directly as well.
             radioButton2.IsChecked = true;
+            radioButton2_Checked(null, null);
         }
 
         public void saveToXml(XmlElement element)
@@ -412,8 +414,8 @@ namespace NorriTro
                 }
             }
             // Drops the trailing "+" of the last modifier when there is no key name. For example,
-            // Ctrl and Windows with key 0 give "Ctrl+Windows".
-            return strKey.Substring(0, strKey.Length - 1);
+            // Ctrl and Windows with key 0 give "Ctrl+Windows", and an unnamed key alone gives "".
+            return strKey.TrimEnd('+');
         }
 
         /// <summary>

@@ -184,11 +184,13 @@ namespace NorriTro
 
             //カスタム設定を追加
             customItem.copyFrom(item1);
-            comboBox1.Items.Add(customItem);
+            if (!comboBox1.Items.Contains(customItem)) comboBox1.Items.Add(customItem);
             // The custom entry is selected before radioButton2 is checked, so radioButton2_Checked
-            // copies from customItem itself.
+            // copies from customItem itself. Checked is not raised when radioButton2 is already
+            // checked, so the handler is called directly as well.
             comboBox1.SelectedIndex = comboBox1.Items.Count - 1;
             radioButton2.IsChecked = true;
+            radioButton2_Checked(null, null);
         }
 
         /// <summary>

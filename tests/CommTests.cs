@@ -55,6 +55,12 @@ public class CommTests
             // an answer to the receiver's inquiry is masked with the keyword's first CRC
             phone.send(Phone.devInfo(0x81, 0x01, "phone", "kw", Phone.crc8("kw")));
             Assert.Equal("devInfo phone 2 127.0.0.2 False True", recorder.next());
+
+            // a port change from anywhere but the receiver itself is ignored
+            phone.send(0xfe);
+            phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
+            Assert.NotNull(phone.receive());
+            Assert.Equal("devInfo phone 2 127.0.0.2 False True", recorder.next());
         }
         comm.closeNetwork();
     }
@@ -149,7 +155,16 @@ public class CommTests
     {
         Recorder recorder = new Recorder();
         NorriTroComm comm = open(recorder, 9815);
-        Assert.True(comm.openNetwork("pc", "kw", 9816));
+        // closed and opened again at once, while the receive thread still answers inquiries
+        using (Phone phone = new Phone(9815)) {
+            for (int i = 0; i < 20; i++) phone.send(Phone.devInfo(0x80, 0x01, "phone", "kw", keywordMask));
+            Assert.True(comm.closeNetwork());
+            Assert.True(comm.openNetwork("pc", "kw", 9815), comm.getErrorString());
+        }
+        string call;
+        do call = recorder.next(); while (call != null && call.StartsWith("devInfo"));
+        Assert.Equal("clearItems", call);
+        Assert.True(comm.openNetwork("pc", "kw", 9816), comm.getErrorString());
         Assert.Equal("clearItems", recorder.next());
         Thread.Sleep(200);
         using (Phone phone = new Phone(9816)) {

@@ -83,6 +83,7 @@ public class RuleTests
         Assert.Equal("A", new ComboItem(null, vk.VK_A, false, false, false, false, true).getDescription());
         Assert.Equal("[L]Shift+Windows+Left", new ComboItem(null, vk.VK_LEFT, false, false, true, true, true).getDescription());
         Assert.Equal("Ctrl+Windows", new ComboItem(null, vk.VK_None, true, false, false, true, false).getDescription());
+        Assert.Equal("", new ComboItem(null, (vk)0x99, false, false, false, false, false).getDescription());
     }
 
     [Fact]
