@@ -64,8 +64,8 @@ namespace NorriTro
 		private NorriTroCommInterface commInterface;
 		// エラー報告
 		private string errorReport;
-		// 前回受信時刻
-		private int lastReceiveTime;
+		// 前回送信時刻
+		private int lastSendTime;
 
 		// 受信イベント管理
 		private int readIndex;
@@ -77,7 +77,7 @@ namespace NorriTro
 			commInterface = (ci == null) ? this : ci;
 			status = NorriTroStatus.CloseNetwork;
 			// 次の送信を即時行うため、十分に過去の時刻を設定する
-			lastReceiveTime = (Environment.TickCount - 20);
+			lastSendTime = (Environment.TickCount - 20);
 		}
 
 		/// <summary>
@@ -309,8 +309,7 @@ namespace NorriTro
 					if (e.SocketErrorCode == SocketError.ConnectionReset) continue;
 					throw;
 				}
-				int size = data.Length;
-				if (size < 1) continue;
+				if (data.Length < 1) continue;
 				// 受信コマンド別の処理
 				switch(data[0]) {
 				case _cmdExit:	// スレッド停止
@@ -410,8 +409,8 @@ namespace NorriTro
 				return false;
 			}
 			// 取得内容のチェック
-			int startId = (int)data[2];
-			int count = (int)data[3];
+			int startId = data[2];
+			int count = data[3];
 			// オフセットを調整してイベント確認開始
 			int offset = 4;
 			int nextId = (readIndex - startId) & 0xff;
@@ -541,13 +540,13 @@ namespace NorriTro
 				if (lenPath > 32) lenPath = 32;
 				// パスをチェック
 				int pathOffset = 4 + lenDevice;
-				int cont;
-				for (cont=0; cont<lenPath; cont++) {
-					if (keywordBytes[cont] != (byte)(data[pathOffset+cont] ^ keywordCrc2)) {
+				int i;
+				for (i=0; i<lenPath; i++) {
+					if (keywordBytes[i] != (byte)(data[pathOffset+i] ^ keywordCrc2)) {
 						// "free" + keyword とのチェックを行う
 						free = true;
-						for (cont=0; cont<lenPath; cont++) {
-							if (keywordBytes[cont] != (byte)(data[pathOffset+cont] ^ keywordCrc2Free)) {
+						for (i=0; i<lenPath; i++) {
+							if (keywordBytes[i] != (byte)(data[pathOffset+i] ^ keywordCrc2Free)) {
 								// 処理を完了
 								return false;
 							}
@@ -573,7 +572,7 @@ namespace NorriTro
 					devName, (int)lenPath, ipaddr, free, (data[1] != _devExit));
 				return true;
 			} else {
-				return commInterface.onRecvDevInfo( devName, (int)lenPath, ipaddr, free, (data[1] != _devExit));
+				return commInterface.onRecvDevInfo( devName, lenPath, ipaddr, free, (data[1] != _devExit));
 			}
 		}
 
@@ -607,13 +606,13 @@ namespace NorriTro
 				if (lenPath > 32) lenPath = 32;
 				// パスをチェック
 				int pathOffset = 4 + lenDevice;
-				int cont;
-				for (cont=0; cont<lenPath; cont++) {
-					if (keywordBytes[cont] != (byte)(data[pathOffset+cont] ^ keywordCrc)) {
+				int i;
+				for (i=0; i<lenPath; i++) {
+					if (keywordBytes[i] != (byte)(data[pathOffset+i] ^ keywordCrc)) {
 						// "free@" + keyword とのチェックを行う
 						free = true;
-						for (cont=0; cont<lenPath; cont++) {
-							if (keywordBytes[cont] != (byte)(data[pathOffset+cont] ^ keywordCrcFree)) {
+						for (i=0; i<lenPath; i++) {
+							if (keywordBytes[i] != (byte)(data[pathOffset+i] ^ keywordCrcFree)) {
 								// 処理を完了
 								return false;
 							}
@@ -633,7 +632,7 @@ namespace NorriTro
 					devName, (int)lenPath, ipaddr, free, (data[1] != _devExit));
 				return true;
 			} else {
-				return commInterface.onRecvDevInfo(devName, (int)lenPath, ipaddr, free, (data[1] != _devExit));
+				return commInterface.onRecvDevInfo(devName, lenPath, ipaddr, free, (data[1] != _devExit));
 			}
 		}
 
@@ -692,7 +691,7 @@ namespace NorriTro
 			errorReport = null;
 			Monitor.Enter(this);
 			try {
-				int elapse = Environment.TickCount - lastReceiveTime;
+				int elapse = Environment.TickCount - lastSendTime;
 				if (elapse < 10) {
 					Thread.Sleep( 10 - elapse);
 				}
@@ -720,7 +719,7 @@ namespace NorriTro
 						}
 					}
 				}
-				lastReceiveTime = Environment.TickCount;
+				lastSendTime = Environment.TickCount;
 			} catch (Exception e) {
 				Type eType = e.GetType();
 				if (eType.Equals(typeof(ArgumentNullException))) {
@@ -758,14 +757,14 @@ namespace NorriTro
 		//--------------------------------
 		// メインスレッド起動
 		//--------------------------------
-		private delegate void arartInThreadDelegate();
+		private delegate void alertInThreadDelegate();
 
 		private void alertSub()
 		{
 			Dispatcher disp = commInterface.checkAccess();
 			if (disp != null) {
 				disp.BeginInvoke(DispatcherPriority.Normal,
-					new arartInThreadDelegate(this.commInterface.alert));
+					new alertInThreadDelegate(this.commInterface.alert));
 			} else {
 				commInterface.alert();
 			}
@@ -791,7 +790,7 @@ namespace NorriTro
 		// TCPStateチェンジ
 		//--------------------------------
 		private delegate void onDeviceConnectedDelegate(IPAddress ipaddr, bool result);
-		private delegate void onDeviceDisonnectedDelegate(IPAddress ipaddr);
+		private delegate void onDeviceDisconnectedDelegate(IPAddress ipaddr);
 		private delegate void onEventReceivedDelegate(Collection<NorriTroEvent> events);
 		private delegate bool recvDevInfoDelegate(string devName, int pathLength, IPAddress ipaddr, bool bFree, bool bAdd);
 
@@ -811,7 +810,7 @@ namespace NorriTro
 			Dispatcher disp = commInterface.checkAccess();
 			if( disp != null) {
 				disp.BeginInvoke(DispatcherPriority.Normal,
-					new onDeviceDisonnectedDelegate(this.commInterface.onDeviceDisconnected), ipaddr);
+					new onDeviceDisconnectedDelegate(this.commInterface.onDeviceDisconnected), ipaddr);
 			} else {
 				commInterface.onDeviceDisconnected(ipaddr);
 			}
@@ -985,9 +984,9 @@ namespace NorriTro
 			CRC8LutTable = new byte[256];
 			for (int i=0; i<256; i++) {
 				byte crc = 0;
-				int cont;
+				int bit;
 				byte data = (byte)i;
-				for(cont=8; cont>0; cont--) {
+				for(bit=8; bit>0; bit--) {
 					crc = (byte)(((data ^ crc) & 0x80) != 0 ? (crc << 1) ^ 0x07 : (crc << 1));
 					data <<= 1;
 				}
