@@ -52,28 +52,28 @@ namespace NorriTro
 						case NorriTroEvent.RButtonDown :
 						case NorriTroEvent.MButtonUp :
 						case NorriTroEvent.MButtonDown :
-							ofs+=1;
+							ofs+=NorriTroEvent.size;
 							break;
 						case NorriTroEvent.Pan:
-							ofs+=14;
+							ofs+=NorriTroEventPan.size;
 							break;
 						case NorriTroEvent.Pinch :
-							ofs+=10;
+							ofs+=NorriTroEventPinch.size;
 							break;
 						case NorriTroEvent.Swipe :
-							ofs+=3;
+							ofs+=NorriTroEventSwipe.size;
 							break;
 						case NorriTroEvent.Rotation :
-							ofs+=10;
+							ofs+=NorriTroEventRotation.size;
 							break;
 						case NorriTroEvent.DownUp :
-							ofs+=6;
+							ofs+=NorriTroEventDownUp.size;
 							break;
 						case NorriTroEvent.KeyUp:
-							ofs+=2;
+							ofs+=NorriTroEventKeyUp.size;
 							break;
 						case NorriTroEvent.KeyDown:
-							ofs+=2;
+							ofs+=NorriTroEventKeyDown.size;
 							break;
 						default :
 							return false; // error
@@ -107,56 +107,56 @@ namespace NorriTro
 					case NorriTroEvent.RButtonDown :
 					case NorriTroEvent.MButtonUp :
 					case NorriTroEvent.MButtonDown :
-						size = 1;
+						size = NorriTroEvent.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEvent(tag);
 						}
 						break;
 					case NorriTroEvent.Pan:
-						size = 14;
+						size = NorriTroEventPan.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventPan(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.Pinch :
-						size = 10;
+						size = NorriTroEventPinch.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventPinch(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.Swipe :
-						size = 3;
+						size = NorriTroEventSwipe.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventSwipe(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.Rotation :
-						size = 10;
+						size = NorriTroEventRotation.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventRotation(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.DownUp :
-						size = 6;
+						size = NorriTroEventDownUp.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventDownUp(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.KeyUp:
-						size = 2;
+						size = NorriTroEventKeyUp.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventKeyUp(data, offset + 1);
 						}
 						break;
 					case NorriTroEvent.KeyDown:
-						size = 2;
+						size = NorriTroEventKeyDown.size;
 						if (data.Length >= offset + size)
 						{
 							e = new NorriTroEventKeyDown(data, offset + 1);
