@@ -71,18 +71,17 @@ namespace NorriTro {
 				// such a path falls through to the extension check and yields null.
 				if (MainWindow.bWin8)
 				{
-					Match mm = storeApps.Match(path);
-					if (mm.Success)
+					Match match = storeApps.Match(path);
+					if (match.Success)
 					{
 						AplList item0 = new AplList();
-						if (mm.Groups[1].Value.Equals("standard"))
+						if (match.Groups[1].Value.Equals("standard"))
 						{
 							item0.textBox1.IsEnabled = false;
 						}
-						String outPath = path;
-						item0.textBlock1.Text = outPath;
+						item0.textBlock1.Text = path;
 						item0.textBox1.Text = name;
-						item0.exePath = outPath;
+						item0.exePath = path;
 						item0.listBox = list;
 						// Store entries start enabled with no file check, unlike executables
 						// below.
@@ -104,7 +103,7 @@ namespace NorriTro {
 				}
 				
 				String ext = Path.GetExtension(path);
-				String outPath2;
+				String outPath;
 				// A shortcut is resolved to its target, and the target's extension then decides
 				// whether an entry is made, so a shortcut to a document yields null.
 				if (ext == ".lnk")
@@ -123,37 +122,37 @@ namespace NorriTro {
 
 					IntPtr ptrLink = Marshal.GetIUnknownForObject( link );
 					Marshal.QueryInterface( ptrLink, ref iid, out ptrFile );
-                    IPersistFile ddt = (IPersistFile)Marshal.GetObjectForIUnknown(ptrFile);
+                    IPersistFile persistFile = (IPersistFile)Marshal.GetObjectForIUnknown(ptrFile);
 					Marshal.Release( ptrFile );
 					Marshal.Release( ptrLink );
-					ddt.Load( path, 0 );
+					persistFile.Load( path, 0 );
 
 					// 260 characters is both the capacity and the length passed to GetPath; a
 					// longer target path is cut off.
 					StringBuilder exe = new StringBuilder(260, 260);
-					WIN32_FIND_DATAA wdd = new WIN32_FIND_DATAA();
-					link.GetPath(exe, 260, ref wdd, 0);
+					WIN32_FIND_DATAA findData = new WIN32_FIND_DATAA();
+					link.GetPath(exe, 260, ref findData, 0);
 					Console.Write("{0}\n", exe.ToString());
 
-					outPath2 = exe.ToString();
-					ext = Path.GetExtension(outPath2);
+					outPath = exe.ToString();
+					ext = Path.GetExtension(outPath);
 				}
 				else
 				{
-					outPath2 = path;
+					outPath = path;
 				}
 				if (ext == ".com" || ext == ".exe")
 				{
 					AplList item0 = new AplList();
 					item0.textBox1.Text = name;
-					item0.textBlock1.Text = outPath2;
-					item0.exePath = outPath2;
+					item0.textBlock1.Text = outPath;
+					item0.exePath = outPath;
 					SHFILEINFO shfi = new SHFILEINFO();
 					uint shfiSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(shfi.GetType());
 					// With SHGFI_USEFILEATTRIBUTES and the attribute value 0x80 the icon index is
 					// found from the name alone, so a target that no longer exists still gets an
 					// icon.
-					SHGetFileInfo(outPath2, 0x80, ref shfi, shfiSize, 0x4000 | 0x000000010); // SHGFI_SYSICONINDEX|SHGFI_USEFILEATTRIBUTES
+					SHGetFileInfo(outPath, 0x80, ref shfi, shfiSize, 0x4000 | 0x000000010); // SHGFI_SYSICONINDEX|SHGFI_USEFILEATTRIBUTES
 					IImageList imglist = (IImageList)SHGetImageList(2, IID_IImageList); // SHIL_EXTRALARGE
 
 					IntPtr icon = new IntPtr();
@@ -171,7 +170,7 @@ namespace NorriTro {
 					item0.listBox = list;
 					// An entry whose program is missing on disk starts disabled, and loadFromXml
 					// can only keep it disabled.
-					item0.IsSettingEnabled = File.Exists(outPath2);
+					item0.IsSettingEnabled = File.Exists(outPath);
 
 					return item0;
 				}

@@ -19,12 +19,12 @@ namespace NorriTro
 		public bool free
 		{ get; set; }
 
-		public deviceList(string name, int code, IPAddress adr, bool bFree)
+		public deviceList(string name, int keyLength, IPAddress adr, bool bFree)
 		{
 			InitializeComponent();
 			ipAddress = adr;
-			free = bFree || (code == 0);
-			keywordLength = code;
+			free = bFree || (keyLength == 0);
+			keywordLength = keyLength;
 			deviceName.Content = (name == null || name.Length == 0) ? "No Name" : name;
 			connected = false;
 			label1.Content = ipAddress.ToString();
