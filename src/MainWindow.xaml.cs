@@ -30,7 +30,7 @@ namespace NorriTro {
 		/// Marshalled-call delegates: each lets a method re-post itself through
 		/// Dispatcher.BeginInvoke when it is entered from a non-UI thread.
 		/// </summary>
-		private delegate void messageUpdateDelegate(string message, string traymassage);
+		private delegate void messageUpdateDelegate(string message, string traymessage);
 		private delegate void LockCurrentUndoUnitDelegate();
 		private delegate bool undoDelegate();
 		private delegate void clearUndoDelegate(TextBox tb);
@@ -278,7 +278,7 @@ namespace NorriTro {
 				// file held none.
 				if (bWin8 && !bModern) {
 					AplList aplList = AplList.createListItem("Windows Store apps::standard", "Windows Store apps", listBox2);
-					aplList.aplPinchSetting.setValue(5, 0);
+					aplList.aplPinchSetting.setValue((int)MoveSetting.InputType.TOUCH, 0);
 					aplList.delete.IsEnabled = false;
 					listBox2.Items.Add(aplList);
 				}
@@ -291,7 +291,7 @@ namespace NorriTro {
 				Console.Write(exception.Message);
 				if (bWin8 && !bModern) {
 					AplList aplList = AplList.createListItem("Windows Store apps::standard", "Windows Store apps", listBox2);
-					aplList.aplPinchSetting.setValue(5, 0);
+					aplList.aplPinchSetting.setValue((int)MoveSetting.InputType.TOUCH, 0);
 					aplList.delete.IsEnabled = false;
 					listBox2.Items.Add(aplList);
 				}
@@ -615,8 +615,7 @@ namespace NorriTro {
 			Thread.Sleep(1000);
 			if (comm.getCurrentStatus() == NorriTroStatus.InquireDevice) {
 				comm.disconnectDevice((IPAddress)ipaddr);
-				Dispatcher d = Dispatcher;
-				d.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new labelUpdateDelegate(this.labelupdate));
+				Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new labelUpdateDelegate(this.labelupdate));
 			}
 		}
 

@@ -158,13 +158,13 @@ namespace NorriTro
             // two swipes. Options on hidden controls are dropped on save.
             switch (this.comboBox1.SelectedIndex)
             {
-                case 1: //Pan
+                case PanType.PAN: //Pan
                     xmlElement = doc.CreateElement("pan");
                     xmlElement.SetAttribute("type", this.moveSetting1.comboBox1.SelectedIndex.ToString());
                     xmlElement.SetAttribute("key", this.moveSetting1.comboBox2.SelectedIndex.ToString());
                     element.AppendChild(xmlElement);
                     break;
-                case 2: //Pan || xx
+                case PanType.SWIPE_KEY: //Pan || xx
                     xmlElement = doc.CreateElement("pan");
                     xmlElement.SetAttribute("type", this.moveSetting1.comboBox1.SelectedIndex.ToString());
                     xmlElement.SetAttribute("key", this.moveSetting1.comboBox2.SelectedIndex.ToString());
@@ -178,7 +178,7 @@ namespace NorriTro
                     this.swipeSetting2_4.saveToXml(xmlElement);
                     element.AppendChild(xmlElement);
                     break;
-                case 3: //Pan || yy
+                case PanType.SWIPE_WHEEL: //Pan || yy
                     xmlElement = doc.CreateElement("pan");
                     xmlElement.SetAttribute("type", this.moveSetting1.comboBox1.SelectedIndex.ToString());
                     xmlElement.SetAttribute("key", this.moveSetting1.comboBox2.SelectedIndex.ToString());
@@ -192,7 +192,7 @@ namespace NorriTro
                     this.swipeSetting2_2.saveToXml(xmlElement);
                     element.AppendChild(xmlElement);
                     break;
-                case 4: //xx || yy
+                case PanType.EDGE_SCROLL: //xx || yy
                     xmlElement = doc.CreateElement("swipe");
                     xmlElement.SetAttribute("direction", "up");
                     this.swipeSetting2_1.saveToXml(xmlElement);
@@ -260,7 +260,7 @@ namespace NorriTro
                     this.swipeSetting2_3.Visibility = System.Windows.Visibility.Hidden;
                     this.swipeSetting2_4.Visibility = System.Windows.Visibility.Hidden;
                     break;
-                case 1:
+                case PanType.PAN:
                     this.moveSetting1.Visibility = System.Windows.Visibility.Visible;
                     this.stackPanel1.Visibility = System.Windows.Visibility.Hidden;
                     this.swipeSetting2_1.Visibility = System.Windows.Visibility.Hidden;
@@ -268,7 +268,7 @@ namespace NorriTro
                     this.swipeSetting2_3.Visibility = System.Windows.Visibility.Hidden;
                     this.swipeSetting2_4.Visibility = System.Windows.Visibility.Hidden;
                     break;
-                case 2:
+                case PanType.SWIPE_KEY:
                     this.moveSetting1.Visibility = System.Windows.Visibility.Visible;
                     this.stackPanel1.Visibility = System.Windows.Visibility.Visible;
                     this.swipeSetting2_1.Visibility = System.Windows.Visibility.Hidden;
@@ -276,7 +276,7 @@ namespace NorriTro
                     this.swipeSetting2_3.Visibility = System.Windows.Visibility.Visible;
                     this.swipeSetting2_4.Visibility = System.Windows.Visibility.Visible;
                     break;
-                case 3:
+                case PanType.SWIPE_WHEEL:
                     this.moveSetting1.Visibility = System.Windows.Visibility.Visible;
                     this.stackPanel1.Visibility = System.Windows.Visibility.Visible;
                     this.swipeSetting2_1.Visibility = System.Windows.Visibility.Visible;
@@ -284,7 +284,7 @@ namespace NorriTro
                     this.swipeSetting2_3.Visibility = System.Windows.Visibility.Hidden;
                     this.swipeSetting2_4.Visibility = System.Windows.Visibility.Hidden;
                     break;
-                case 4:
+                case PanType.EDGE_SCROLL:
                     this.moveSetting1.Visibility = System.Windows.Visibility.Hidden;
                     this.stackPanel1.Visibility = System.Windows.Visibility.Visible;
                     this.swipeSetting2_1.Visibility = System.Windows.Visibility.Visible;

@@ -125,7 +125,7 @@ namespace NorriTro
             tapSetting4.radioButton1.IsChecked = true;
 
             panSetting1.setType(PanSetting.PanType.PAN);
-            panSetting1.moveSetting1.setInitialData(1, 0);
+            panSetting1.moveSetting1.setInitialData((int)MoveSetting.InputType.POINTER, 0);
             panSetting1.swipeSetting2_1.comboBox1.SelectedIndex = 0;
             panSetting1.swipeSetting2_1.radioButton1.IsChecked = true;
             panSetting1.swipeSetting2_2.comboBox1.SelectedIndex = 0;
@@ -136,7 +136,7 @@ namespace NorriTro
             panSetting1.swipeSetting2_4.radioButton1.IsChecked = true;
 
             panSetting2.setType(PanSetting.PanType.SWIPE_KEY);
-            panSetting2.moveSetting1.setInitialData(2, 0);
+            panSetting2.moveSetting1.setInitialData((int)MoveSetting.InputType.WHEEL, 0);
             panSetting2.swipeSetting2_1.comboBox1.SelectedIndex = 0;
             panSetting2.swipeSetting2_1.radioButton1.IsChecked = true;
             panSetting2.swipeSetting2_2.comboBox1.SelectedIndex = 0;
@@ -147,7 +147,7 @@ namespace NorriTro
             panSetting2.swipeSetting2_4.radioButton1.IsChecked = true;
 
             panSetting3.setType(PanSetting.PanType.PAN);
-            panSetting3.moveSetting1.setInitialData(1, 1);
+            panSetting3.moveSetting1.setInitialData((int)MoveSetting.InputType.POINTER, 1);
             panSetting3.swipeSetting2_1.comboBox1.SelectedIndex = 0;
             panSetting3.swipeSetting2_1.radioButton1.IsChecked = true;
             panSetting3.swipeSetting2_2.comboBox1.SelectedIndex = 0;
@@ -162,7 +162,7 @@ namespace NorriTro
             if (MainWindow.bWin8)
             {
                 panSetting4.setType(PanSetting.PanType.EDGE_SCROLL);
-                panSetting4.moveSetting1.setInitialData(0, 0);
+                panSetting4.moveSetting1.setInitialData((int)MoveSetting.InputType.NONE, 0);
                 panSetting4.swipeSetting2_1.comboBox1.SelectedIndex = 0;
                 panSetting4.swipeSetting2_1.radioButton1.IsChecked = true;
                 panSetting4.swipeSetting2_2.comboBox1.SelectedIndex = 0;
@@ -175,7 +175,7 @@ namespace NorriTro
             else
             {
                 panSetting4.setType(PanSetting.PanType.SWIPE_WHEEL);
-                panSetting4.moveSetting1.setInitialData(0, 0);
+                panSetting4.moveSetting1.setInitialData((int)MoveSetting.InputType.NONE, 0);
                 panSetting4.swipeSetting2_1.comboBox1.SelectedIndex = 0;
                 panSetting4.swipeSetting2_1.radioButton1.IsChecked = true;
                 panSetting4.swipeSetting2_2.comboBox1.SelectedIndex = 0;

@@ -159,7 +159,7 @@ namespace NorriTro
 
             try
             {
-                item1.key = (vk)XmlParser.getAttributeHexInt(element, "keycode", 0xFFFFFF);
+                item1.key = (vk)XmlParser.getAttributeHexInt(element, "keycode", (int)vk.VK_Default);
                 item1.bCtrl = Convert.ToBoolean(element.GetAttribute("ctrl"));
                 item1.bAlt = Convert.ToBoolean(element.GetAttribute("alt"));
                 item1.bShift = Convert.ToBoolean(element.GetAttribute("shift"));
@@ -321,7 +321,7 @@ namespace NorriTro
             // whenever comboBox1 shows its first entry, including during construction.
             if(radioButton2.IsEnabled)
             {
-                customItem.key = (vk)((KeyInfo)comboBox2.SelectedItem).keyCode;
+                customItem.key = ((KeyInfo)comboBox2.SelectedItem).keyCode;
                 toggleLock = false;
                 updateDescription();
             }
